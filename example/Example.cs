@@ -1,5 +1,5 @@
-// The start, doing Unity's part: it builds the scenes, and plays a fixed run printing what the scripts
-// computed, a line a job, until Escape quits. The mouse is pinned: at (0, 0) but for a frame's move.
+// The start, doing Unity's part: builds the scenes, plays a fixed run, a line a job, until Escape.
+// The mouse is pinned: at (0, 0) but for a frame's move.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

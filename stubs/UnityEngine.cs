@@ -39,7 +39,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -69,7 +69,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => new(ParentRotation * localRotation);
-            // A zero quaternion, as new Quaternion() gives, acts as no rotation.
+            // new Quaternion(), all zero, acts as no rotation.
             set => localRotation = N.Quaternion.Inverse(ParentRotation) * (value.q == default ? N.Quaternion.Identity : value.q);
         }
         public Vector3 localScale { get => Vector3.From(scale); set => scale = value.n; }
