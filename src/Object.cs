@@ -100,6 +100,7 @@ public class Object : MonoBehaviour
                 Destroy(l1);
                 l2.SetActive(true);
                 Destroy(other.gameObject);
+                if (pickedUp) { ram.gameObject.tag = "OD"; }
                 Destroy(this.gameObject);
             }
         }

@@ -51,8 +51,8 @@ public class Player : MonoBehaviour
 
     private void AwayFromGravity()
     {
-        // Aims gdc toward the gravity vector; the player then copies the rotation of gdc2.
-        gdc.transform.LookAt(Physics.gravity);
+        // Aims gdc along the gravity vector; the player then copies the rotation of gdc2.
+        gdc.transform.LookAt(gdc.transform.position + Physics.gravity);
         transform.rotation = gdc2.transform.rotation;
     }
     // Update is called once per frame

@@ -1,4 +1,4 @@
-// The jobs of ../shared/jobs.md on example/'s level, one at a time from a fresh level at time 0.
+// A test a job on example/'s level, each from a fresh level at time 0.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -126,6 +126,7 @@ public class JobTests
     [Fact]
     public void PowerSwitchTurnsGravityAndThePlayer()
     {
+        Find("gdc").transform.position = Body.position;
         Touch("Player", "OnTriggerEnter", "PW");
         Assert.True(Physics.gravity == new Vector3(0, 0, 0.4f));
         Body.Rotate(-90, 0, 0); // forward turns to where up was
@@ -180,8 +181,9 @@ public class JobTests
     public void FixerRepairsTheBrokenLight()
     {
         var l2 = Find("Fixer").GetComponent<Object>().l2;
+        Scenes.Click(Find("Fixer"));
         Touch("Fixer", "OnTriggerStay", "LightTrigger");
         Assert.Equal(Color.green, Find("BrokenLight").GetComponent<UnityEngine.Light>().color);
-        Assert.True(Find("Sparks") == null && l2.activeSelf && Find("LightTrigger") == null && Find("Fixer") == null);
+        Assert.True(Find("Sparks") == null && l2.activeSelf && Find("LightTrigger") == null && Find("Fixer") == null && Find("Holder").tag == "OD");
     }
 }
