@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Scenes;
 
 public static class Scenes
 {
@@ -77,9 +78,10 @@ public static class Scenes
     public static Action Touch(GameObject toucher, string message, GameObject other) =>
         () => toucher.SendMessage(message, other.GetComponent<Collider>());
 
-    // One 0.25 s frame with keys held (GetKey) or pressed (GetKeyDown, GetMouseButtonDown).
-    public static void Hold(params string[] keys) { Input.held.UnionWith(keys); Application.Frame(0.25f); Input.held.ExceptWith(keys); }
-    public static void Press(string key, Action triggers = null) { Input.down.Add(key); Application.Frame(0.25f, triggers); }
+    // One 0.25 s frame; with keys held (GetKey) or pressed (GetKeyDown, GetMouseButtonDown).
+    public static void Frame(Action triggers = null) => Application.Frame(0.25f, triggers);
+    public static void Hold(params string[] keys) { Input.held.UnionWith(keys); Frame(); Input.held.ExceptWith(keys); }
+    public static void Press(string key, Action triggers = null) { Input.down.Add(key); Frame(triggers); }
     public static void Click(GameObject pickable) => Press("mouse 1", Touch(pickable, "OnTriggerStay", GameObject.Find("Holder")));
 }
 
@@ -87,7 +89,6 @@ static class Example
 {
     static GameObject Find(string name) => GameObject.Find(name);
     static bool Gone(string name) => Find(name) == null;
-    static void Frame(Action triggers = null) => Application.Frame(0.25f, triggers);
     static void Touch(GameObject toucher, string message, string other) => Frame(Scenes.Touch(toucher, message, Find(other)));
     static void Say(string line) => Console.WriteLine(line);
 

@@ -2,6 +2,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Scenes;
 
 public class JobTests
 {
@@ -14,7 +15,6 @@ public class JobTests
 
     static GameObject Find(string name) => GameObject.Find(name);
     static Transform Body => Find("Player").transform;
-    static void Frame() => Application.Frame(0.25f);
     static void Touch(string toucher, string message, string other) => Scenes.Touch(Find(toucher), message, Find(other))();
 
     [Fact]
