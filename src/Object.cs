@@ -37,7 +37,7 @@ public class Object : MonoBehaviour
             // dropping it.
             if(pickedUp && Input.GetMouseButtonDown(1) && Time.time-put > .25)
             {
-                ram.gameObject.tag = "OD";
+                ram.tag = "OD";
                 // The Rigidbody is destroyed while carried, so a new one is added and the saved
                 // mass and drag values are restored.
                 this.gameObject.AddComponent<Rigidbody>();
@@ -49,7 +49,7 @@ public class Object : MonoBehaviour
                 transform.SetParent(objectsFolder.transform);
                 // Throws the object 3 units per second along the forward direction of the holder's
                 // parent.
-                rb.velocity += ram.transform.parent.transform.forward * 3;
+                rb.velocity += ram.transform.parent.forward * 3;
                 rb.angularVelocity = new Vector3(360,360,360);
                 // Restores the scale recorded in Start, undoing the rescale applied when it was
                 // parented.
@@ -71,7 +71,7 @@ public class Object : MonoBehaviour
                 other.gameObject.tag = "NOD";
                 Destroy(rb);
                 this.transform.SetParent(other.transform);
-                transform.position = other.transform.position - new Vector3(0,0,0);
+                transform.position = other.transform.position;
                 transform.rotation = other.transform.rotation;
                 // Divides by the parent scale so the world size stays the same after parenting,
                 // e.g. lossy 1 under parent 2 gives local 0.5.
@@ -87,7 +87,7 @@ public class Object : MonoBehaviour
                 Destroy(other.transform.parent.gameObject);
                 // Frees the holder before this object is destroyed; ram must already be set, so a
                 // key has to be picked up first.
-                ram.gameObject.tag = "OD";
+                ram.tag = "OD";
                 Destroy(this.gameObject);
             }
         }
@@ -96,11 +96,11 @@ public class Object : MonoBehaviour
             if (other.CompareTag(doorTag))
             {
                 // The door's parent must carry a Light component, which turns green once repaired.
-                other.gameObject.transform.parent.gameObject.GetComponent<UnityEngine.Light>().color = Color.green;
+                other.transform.parent.gameObject.GetComponent<UnityEngine.Light>().color = Color.green;
                 Destroy(l1);
                 l2.SetActive(true);
                 Destroy(other.gameObject);
-                if (pickedUp) { ram.gameObject.tag = "OD"; }
+                if (pickedUp) { ram.tag = "OD"; }
                 Destroy(this.gameObject);
             }
         }

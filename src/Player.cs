@@ -203,7 +203,7 @@ public class Player : MonoBehaviour
             Physics.gravity = new Vector3(0,0,.4f);
             AwayFromGravity();
             Destroy(bathroomDoor);
-            Destroy(other.gameObject.transform.parent.gameObject);
+            Destroy(other.transform.parent.gameObject);
 
 
         }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public string name, tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
         internal bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true);
 
         public GameObject(string name) { this.name = name; transform = AddComponent<Transform>(); all.Add(this); }
