@@ -6,11 +6,11 @@ public class Object : MonoBehaviour
     private float mass;
     private float drag;
     private float angularDrag;
-    float put;
+    float pickUpTime;
     bool pickedUp;
     GameObject objectsFolder;
-    GameObject ram;
-    Vector3 t;
+    GameObject holder;
+    Vector3 scale;
     public bool key;
     public bool fixer;
     public string doorTag;
@@ -24,20 +24,20 @@ public class Object : MonoBehaviour
         drag = rb.drag;
         angularDrag = rb.angularDrag;
         objectsFolder = GameObject.Find("Objects");
-        t = transform.localScale;
+        scale = transform.localScale;
     }
 
     // Update is called once per frame
     void Update()
     {
         // Tag "NOD" on the holder marks it as occupied; "OD" means it is free to grab.
-        if(pickedUp && ram.tag == "NOD")
+        if(pickedUp && holder.tag == "NOD")
         {
             // The 0.25 s gap stops the same right-click that picked the object up from also
             // dropping it.
-            if(pickedUp && Input.GetMouseButtonDown(1) && Time.time-put > .25)
+            if(pickedUp && Input.GetMouseButtonDown(1) && Time.time-pickUpTime > .25)
             {
-                ram.tag = "OD";
+                holder.tag = "OD";
                 // The Rigidbody is destroyed while carried, so a new one is added and the saved
                 // mass and drag values are restored.
                 this.gameObject.AddComponent<Rigidbody>();
@@ -49,11 +49,11 @@ public class Object : MonoBehaviour
                 transform.SetParent(objectsFolder.transform);
                 // Throws the object 3 units per second along the forward direction of the holder's
                 // parent.
-                rb.velocity += ram.transform.parent.forward * 3;
+                rb.velocity += holder.transform.parent.forward * 3;
                 rb.angularVelocity = new Vector3(360,360,360);
                 // Restores the scale recorded in Start, undoing the rescale applied when it was
                 // parented.
-                transform.localScale = t;
+                transform.localScale = scale;
 
             }
         }
@@ -67,7 +67,7 @@ public class Object : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(1))
             {
-                ram = other.gameObject;
+                holder = other.gameObject;
                 other.gameObject.tag = "NOD";
                 Destroy(rb);
                 this.transform.SetParent(other.transform);
@@ -77,7 +77,7 @@ public class Object : MonoBehaviour
                 // e.g. lossy 1 under parent 2 gives local 0.5.
                 transform.localScale = new Vector3(transform.lossyScale.x / transform.parent.localScale.x, transform.lossyScale.y / transform.parent.localScale.y, transform.lossyScale.z / transform.parent.localScale.z);
                 pickedUp = true;
-                put = Time.time;
+                pickUpTime = Time.time;
             }
         }
         if (key)
@@ -85,9 +85,9 @@ public class Object : MonoBehaviour
             if (other.CompareTag(doorTag))
             {
                 Destroy(other.transform.parent.gameObject);
-                // Frees the holder before this object is destroyed; ram must already be set, so a
+                // Frees the holder before this object is destroyed; holder must already be set, so a
                 // key has to be picked up first.
-                ram.tag = "OD";
+                holder.tag = "OD";
                 Destroy(this.gameObject);
             }
         }
@@ -100,7 +100,7 @@ public class Object : MonoBehaviour
                 Destroy(l1);
                 l2.SetActive(true);
                 Destroy(other.gameObject);
-                if (pickedUp) { ram.tag = "OD"; }
+                if (pickedUp) { holder.tag = "OD"; }
                 Destroy(this.gameObject);
             }
         }
