@@ -13,15 +13,15 @@ public class Player : MonoBehaviour
     public float mouseLookSens;
     public float jumpPower = 2.5f;
     public int tg;
-    private Vector2 mousePos;
-    private Vector2 ram2;
-    private Vector2 ram3;
+    private Vector2 lookOrigin;
+    private Vector2 lastMouse;
+    private Vector2 priorMouse;
     public GameObject cam;
 
     public GameObject mirror;
 
     /// <summary>
-    /// Stays 1 and is never changed in the shown code.
+    /// Stays 1 and is never changed.
     /// </summary>
     private float ram = 1;
     public GameObject sd;
@@ -35,13 +35,13 @@ public class Player : MonoBehaviour
     bool cmp;
     bool win;
 
-    int x;
+    int frames;
     int gcm;
-    float ram1;
+    float startTime;
     // Start is called before the first frame update
     void Start()
     {
-        ram1 = Time.time;
+        startTime = Time.time;
         rb = GetComponent<Rigidbody>();
         if (!testMode)
         {
@@ -68,30 +68,30 @@ public class Player : MonoBehaviour
 
             // After ten frames, if the cursor position matches the last two samples, the current
             // position becomes the look origin and the rotation is reset.
-            if (cmp && ram2 == new Vector2(Input.mousePosition.x,Input.mousePosition.y) && ram2 == ram3)
+            if (cmp && lastMouse == new Vector2(Input.mousePosition.x,Input.mousePosition.y) && lastMouse == priorMouse)
             {
                 // Pins the cursor to a fixed screen point so each frame's mouse delta is measured
                 // from the same spot.
                 SetCursorPos(800, 400);
-                mousePos = Input.mousePosition;
+                lookOrigin = Input.mousePosition;
                 cmp = false;
                 transform.rotation = new Quaternion();
             }
             else
             {
                 SetCursorPos(800, 400);
-                ram3 = ram2;
-                ram2 = Input.mousePosition;
-                x++;
-                if(x == 10)
+                priorMouse = lastMouse;
+                lastMouse = Input.mousePosition;
+                frames++;
+                if(frames == 10)
                 {
                     cmp = true;
                 }
                 
             }
-            transform.Rotate(0, (Input.mousePosition.x - mousePos.x) * mouseLookSens, 0);
+            transform.Rotate(0, (Input.mousePosition.x - lookOrigin.x) * mouseLookSens, 0);
 
-            cam.transform.Rotate((Input.mousePosition.y - mousePos.y) * -mouseLookSens, 0, 0);
+            cam.transform.Rotate((Input.mousePosition.y - lookOrigin.y) * -mouseLookSens, 0, 0);
 
             // Pitches between 80 and 280 degrees are undone, keeping the camera within about 80
             // degrees above or below the horizon.
@@ -99,7 +99,7 @@ public class Player : MonoBehaviour
             {
                 if (cam.transform.rotation.eulerAngles.x > 80)
                 {
-                    cam.transform.Rotate((Input.mousePosition.y - mousePos.y) * mouseLookSens, 0, 0);
+                    cam.transform.Rotate((Input.mousePosition.y - lookOrigin.y) * mouseLookSens, 0, 0);
                 }
             }
 
@@ -134,7 +134,7 @@ public class Player : MonoBehaviour
         {
             win = true;
             // Shows minutes:seconds, e.g. 125.3 s gives "2:5.3".
-            time.text = decimal.Truncate((decimal)(Time.time - ram1) / 60).ToString() +  ":" + ((Time.time - ram1) % 60).ToString();
+            time.text = decimal.Truncate((decimal)(Time.time - startTime) / 60).ToString() +  ":" + ((Time.time - startTime) % 60).ToString();
         }
 
         if (!testMode)
