@@ -13,8 +13,8 @@ public class SpaceStation : MonoBehaviour
     void Update()
     {
         // The station is pinned to the origin every frame, so physics cannot push it.
-        transform.position = new Vector3(0,0,0);
-        rb.velocity = new Vector3(0, 0, 0);
+        transform.position = Vector3.zero;
+        rb.velocity = Vector3.zero;
 
     }
 

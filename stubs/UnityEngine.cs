@@ -119,6 +119,7 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public static Vector3 zero => default;
         internal N.Vector3 n => new(x, y, z);
         internal static Vector3 From(N.Vector3 v) => new(v.X, v.Y, v.Z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => From(a.n + b.n);
